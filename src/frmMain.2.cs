@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using ExplorerControl.AdvancedExplorerControl;
 using ListViewFilter;
 using CustomDlg;
-using CustomDlg.HelperClasses;
 using System.Runtime;
 
 namespace BellaZa
@@ -19,41 +18,6 @@ namespace BellaZa
     {
        #region Declarations
 
-
-        /// <summary>
-        /// These are Win32 common-control messages built as base plus offset: list-view messages
-        /// start at 0x1000 and header messages at 0x1200. 0x1000 + 26 is the ANSI form of
-        /// LVM_SETCOLUMN. That form works here only because no text is passed in LVCOLUMN.
-        /// </summary>
-        public const UInt32 LVM_GETHEADER = 0x1000 + 31;
-        public const UInt32 HDM_SETIMAGELIST = 0x1200 + 8;
-        public const UInt32 LVM_SETCOLUMN = 0x1000 + 26;
-        public const int LVCFMT_IMAGE = 0x0800;
-
-        private ToolStripButton tsbAdd;
-        private ToolStripButton tsbSave;
-        private ToolStripMenuItem tsmiAdd;
-        private ToolStripMenuItem tsmiSave;
-        private ToolStripMenuItem tsmiClose;
-        private ToolStripButton tsbEdit;
-        private ToolStripTextBox tsTxtFpmName;
-        private ToolStripLabel toolStripLabel5;
-        private ImageList imageList1;
-        public ListViewFilter.ListViewFilter listViewFilter1;
-        private ToolStripMenuItem tSMIPassword;
-        FilePermCls objFD;
-
-        
-
-        [DllImport("user32.dll")]
-        public static extern IntPtr SendMessage(IntPtr hWnd, UInt32 Msg, UInt32 wParam, UInt32 lParam);
-
-        /// <summary>
-        /// This overload passes LVCOLUMN by reference so the control receives a pointer to the
-        /// structure. The overload above passes plain integer and handle values.
-        /// </summary>
-        [DllImport("User32", CharSet = CharSet.Auto, SetLastError = false)]
-        public static extern IntPtr SendMessage(IntPtr hWnd, uint msg, uint wParam, ref LVCOLUMN lParam);
 
         string ZipAppPath;
         string sfname;
@@ -430,7 +394,7 @@ namespace BellaZa
                     // Image 0 in imageList1 marks a descending sort and image 1 an ascending sort.
                     // Keep that order in the image list.
                     lvc.iImage = 0;  // index no. in the image lists        
-                    lvc.pszText = IntPtr.Zero;
+                    lvc.pszText = null;
                     lvc.cchTextMax = 0;
                     lvc.cx = 0;
                     lvc.iSubItem = 0;
@@ -457,7 +421,7 @@ namespace BellaZa
                     lvc.mask = 0x00000001 | 0x00000010; //mask sets the valid field to the iinnter bit       
                     lvc.fmt = LVCFMT_IMAGE;  // image format     
                     lvc.iImage = 1;  // index no. in the image lists        
-                    lvc.pszText = IntPtr.Zero;
+                    lvc.pszText = null;
                     lvc.cchTextMax = 0;
                     lvc.cx = 0;
                     lvc.iSubItem = 0;

@@ -9,6 +9,7 @@ using ListViewFilter;
 using System.Drawing;
 using System.Web;
 using System.Web.Services;
+using ExplorerControl.AdvancedExplorerControl;
 
 namespace BellaZa
 {
@@ -90,6 +91,7 @@ namespace BellaZa
                                     // the last as "NO".
                                     itmFiles.SubItems.Add(GetExtension());
                                     itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                    itmFiles.SubItems.Add("0%");
                                     itmFiles.SubItems.Add(GetCreated());
                                     itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
                                     itmFiles.SubItems.Add("-");
@@ -131,6 +133,7 @@ namespace BellaZa
                                 listViewFilter1.Items.Add(itmFiles);
                                 itmFiles.SubItems.Add(GetExtension());
                                 itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                itmFiles.SubItems.Add("0%");
                                 itmFiles.SubItems.Add(GetCreated());
                                 itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
                                 itmFiles.SubItems.Add("-");
@@ -206,6 +209,7 @@ namespace BellaZa
                             {
                                 itmFiles.SubItems.Add(GetExtension());
                                 itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                itmFiles.SubItems.Add("0%");
                                 itmFiles.SubItems.Add(GetCreated());
                                 itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
                                 itmFiles.SubItems.Add("-");
@@ -268,6 +272,7 @@ namespace BellaZa
 
                                     itmFiles.SubItems.Add(fi.Extension);
                                     itmFiles.SubItems.Add(GetSizeNew(fi.FullName));
+                                    itmFiles.SubItems.Add("0%");
                                     itmFiles.SubItems.Add(fi.CreationTime.ToString());
                                     itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
                                     itmFiles.SubItems.Add("-");
@@ -278,6 +283,7 @@ namespace BellaZa
                                     itmFiles.SubItems.Add("NO");
 
                                     listViewFilter1.Items.Add(itmFiles);
+                                    string ext = fi.Extension;
                                     // Here the icon slot is keyed by ext, not by the item as in
                                     // the other branches.
                                     if (idl[ext] == null)
@@ -306,6 +312,7 @@ namespace BellaZa
                             listViewFilter1.Items.Add(itmFiles);
                             itmFiles.SubItems.Add(GetExtension());
                             itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                            itmFiles.SubItems.Add("0%");
                             itmFiles.SubItems.Add(GetCreated());
                             itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
                             itmFiles.SubItems.Add("-");
@@ -352,6 +359,14 @@ namespace BellaZa
                 }
             }
             #endregion 
+            UpdateTotalSize();
+        }
+
+        /// <summary>
+        /// Shows the number of listed files and their total size on disk.
+        /// </summary>
+        private void UpdateTotalSize()
+        {
             // get total file size
             if (listViewFilter1.Items.Count > 0)
             {

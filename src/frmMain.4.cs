@@ -1,7 +1,6 @@
 namespace BellaZa
 {
     using CustomDlg;
-    using LicenseDNA;
     using System;
     using System.Diagnostics;
     using System.Drawing;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
+using System.Drawing;
+using System.Xml;
 using System.Windows.Forms;
 using ListViewFilter;
 using System.IO;
@@ -9,8 +12,9 @@ using System.Runtime.InteropServices;
 using CustomDlg;
 
 using java.util.zip;
+using PrintScreen;
+using ExplorerControl.AdvancedExplorerControl;
 
-using LicenseDNA;
 namespace BellaZa
 {
     public partial class frmMain : System.Windows.Forms.Form
@@ -302,5 +306,416 @@ namespace BellaZa
             // release its window resources.
             base.Dispose( disposing );
 		}
+
+        bool tlv2_mdown;
+        string fsize;
+        FilePermCls FPC = new FilePermCls();
+        // Seconds the open document has been viewed, counted by timer2.
+        int t;
+        // Set while a document with a viewable time is open, so its end is announced once.
+        bool msgFlg;
+        KeyboardHook PntScrn;
+
+        private void frmMain_Load(object sender, EventArgs e)
+        {
+            ht = new Hashtable();
+            custNewFileDlg = new CustCtrlNewFileDlg();
+            frmFIconInstance = new frmFloatIcon();
+            // blank busy and idle images of toolStripLabel5
+            bm = new Bitmap(16, 16);
+            bm3 = new Bitmap(16, 16);
+            toolStripLabel5.Image = bm3;
+            // the header's sort images: 0 descending, 1 ascending (blank placeholders)
+            imageList1.Images.Add(new Bitmap(16, 16));
+            imageList1.Images.Add(new Bitmap(16, 16));
+            strprotectdocpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Protected Documents";
+            Directory.CreateDirectory(strprotectdocpath);
+            tempfilename = Path.GetFileNameWithoutExtension(Path.GetRandomFileName());
+            TreeViewLoad();
+            if (blnopen)
+            {
+                OpenPackage(realFilePath);
+            }
+        }
+
+        private void tsbAdd_Click(object sender, EventArgs e)
+        {
+            if (openFileDialog1.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            foreach (string path in openFileDialog1.FileNames)
+            {
+                FileInfo fi = new FileInfo(path);
+                if (ht.ContainsKey(fi.Name))
+                {
+                    FilePermCls FPCExisting = (FilePermCls)ht[fi.Name];
+                    ConfirmWindow cwfm = new ConfirmWindow();
+                    cwfm.PropFileExisting = FPCExisting.propFileMDate;
+                    cwfm.PropFileReplace = fi.FullName;
+                    cwfm.PropFileExistingSize = FPCExisting.propFileSize;
+                    cwfm.ShowDialog();
+                    if (!cwfm.blntemp)
+                    {
+                        continue;
+                    }
+                    listViewFilter1.Items.Remove(FindItem(fi.Name));
+                    ht.Remove(fi.Name);
+                }
+                ListViewItem itmFiles = new ListViewItem(new string[] { Path.GetFileNameWithoutExtension(fi.Name), fi.Extension, GetSizeNew(path), "0%", fi.CreationTime.ToString(), "VIEW,SAVE,PRINT", "-", "-", "-", "-", "-", "NO" });
+                Icon theIcon = IconFromFileType(path);
+                if (theIcon != null)
+                {
+                    FPMImageList.Images.Add(theIcon);
+                    LFPMImageList.Images.Add(LargeIconFromFileType(path));
+                    itmFiles.ImageIndex = FPMImageList.Images.Count - 1;
+                }
+                listViewFilter1.Items.Add(itmFiles);
+                SetFileDetails(path);
+            }
+            EnableFileCommands(listViewFilter1.Items.Count > 0);
+            UpdateTotalSize();
+        }
+
+        private void tsbClear_Click(object sender, EventArgs e)
+        {
+            ListViewItem[] selected = new ListViewItem[listViewFilter1.SelectedItems.Count];
+            listViewFilter1.SelectedItems.CopyTo(selected, 0);
+            foreach (ListViewItem item in selected)
+            {
+                ht.Remove(item.Text + item.SubItems[1].Text);
+                item.Remove();
+            }
+            EnableFileCommands(listViewFilter1.Items.Count > 0);
+            UpdateTotalSize();
+            listViewFilter1_SelectedIndexChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Writes the listed files and the rules into the package and encrypts it to its .fpm.
+        /// </summary>
+        private void tsbSave_Click(object sender, EventArgs e)
+        {
+            if (blnNewFile)
+            {
+                sfname = custNewFileDlg.FileDialog.FileName;
+            }
+            ZipAppPath = Application.StartupPath + "\\ImportedFiles\\" + tempfilename;
+            Directory.CreateDirectory(ZipAppPath);
+            ArrayList files = new ArrayList();
+            foreach (FilePermCls file in ht.Values)
+            {
+                if (File.Exists(file.propFileFPath))
+                {
+                    files.Add(file.propFileFPath);
+                }
+            }
+            CurrentFile = ZipUtils.UpdateZipFile(CurrentFile, IsEntryUnexisted, (string[])files.ToArray(typeof(string)));
+            UpdateViews(objFD);
+            tSMIPassword.Enabled = true;
+            TreeViewLoad();
+        }
+
+        private void treeView1_ItemDrag(object sender, ItemDragEventArgs e)
+        {
+            treeView1.SelectedNode = (TreeNode)e.Item;
+            treeView1.DoDragDrop(treeView1.SelectedNode.Text, DragDropEffects.Copy);
+        }
+
+        private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            string path = ShellOperations.GetFilePath(e.Node);
+            if (e.Node.Parent != null && path.EndsWith(".fpm") && OpenPackage(path))
+            {
+                blnPackageClick = true;
+                openfile = path;
+            }
+        }
+
+        /// <summary>
+        /// Decrypts the package, asks its open password when it has one, and lists its files and
+        /// rules; false when the password is wrong, and nothing is opened.
+        /// </summary>
+        private bool OpenPackage(string path)
+        {
+            string name = new FileInfo(path).Name;
+            string xmlName = name.Substring(0, name.LastIndexOf(".")) + ".tmp";
+            string zipPath = Path.GetTempFileName();
+            CryptoHelp.DecryptFile(path, zipPath, string.Empty);
+            ZipFile package = new ZipFile(zipPath);
+            ZipAppPath = Application.StartupPath + "\\ImportedFiles\\" + tempfilename;
+            ZipUtils.ExtractXmlFile(package, ZipAppPath, null, xmlName);
+            string pwd = Decrypt(ReadOpenPasswdXMLFile(ZipAppPath + "\\" + xmlName));
+            if (pwd != "NO")
+            {
+                OpenPassword objOpenPwdForm = new OpenPassword();
+                objOpenPwdForm.label1.Text = "Enter Open Password :";
+                objOpenPwdForm.Text = "Open Password for " + name;
+                objOpenPwdForm.ShowDialog();
+                if (objOpenPwdForm.OpenFormPWDText != pwd)
+                {
+                    MessageBox.Show("Sorry Enter correct password", "CyviRex Permission Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.Load(ZipAppPath + "\\" + xmlName);
+            listViewFilter1.Items.Clear();
+            ht.Clear();
+            foreach (XmlNode node in doc.SelectNodes("XMLFPM/Files"))
+            {
+                FilePermCls file = new FilePermCls();
+                file.propFileName = node["Name"].InnerText;
+                file.propFileExt = node["Type"].InnerText;
+                file.propFileSize = node["Size"].InnerText;
+                file.propRatio = node["Ratio"].InnerText;
+                file.propFileCDate = node["CreatedDate"].InnerText;
+                file.propFileADate = node["AccessDate"].InnerText;
+                file.propFileMDate = node["ModifiedDate"].InnerText;
+                file.propFilePView = bool.Parse(node["VIEW"].InnerText);
+                file.PropCBACCESS = bool.Parse(node["Accessible"].InnerText);
+                file.PropCBACCESSDATE = node["AccessibleOn"].InnerText;
+                file.propFileLADate = node["LastAccessed"].InnerText;
+                file.propFilePExp = bool.Parse(node["Expiration"].InnerText);
+                file.propFilePExpDate = node["ExpireDate"].InnerText;
+                file.PropSetNViews = bool.Parse(node["blnNViews"].InnerText);
+                file.propFilePNViews = node["NViews"].InnerText;
+                file.propFilePMViews = node["MViews"].InnerText;
+                file.PropCBSetHours = bool.Parse(node["blnhours"].InnerText);
+                file.PropPtxtviewhours = node["Nhours"].InnerText;
+                file.PropPtxtviewminuts = node["Nminutes"].InnerText;
+                file.PropPtxtexpiredhours = node["ExpiredTime"].InnerText;
+                file.propFilePSave = bool.Parse(node["SAVE"].InnerText);
+                file.propFilePPrint = bool.Parse(node["PRINT"].InnerText);
+                file.propFilePPwd = bool.Parse(node["Password"].InnerText);
+                file.propFilePPwdText = Decrypt(node["PasswordText"].InnerText);
+                file.propFileFPath = node["FilePath"].InnerText;
+                ht[file.propFileName] = file;
+                ListViewItem item = new ListViewItem(new string[] { Path.GetFileNameWithoutExtension(file.propFileName), file.propFileExt, file.propFileSize, file.propRatio, file.propFileCDate, "", "", "", "", "", "", "" });
+                SetRuleColumns(item, file);
+                listViewFilter1.Items.Add(item);
+            }
+            Openpasswd = pwd;
+            Editpasswd = Decrypt(doc.SelectSingleNode("XMLFPM/EditPasswd/EditPasswd").InnerText);
+            tfname = zipPath;
+            CurrentFile = package;
+            sfname = path;
+            blnNewFile = false;
+            this.Text = name + " - CyviRex Permission Manager";
+            tsTxtFpmName.Text = name;
+            tsbAdd.Enabled = tsmiAdd.Enabled = tsbSave.Enabled = tsmiSave.Enabled = tSMIPassword.Enabled = true;
+            EnableFileCommands(listViewFilter1.Items.Count > 0);
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the selected file's rules in the permissions dialog.
+        /// </summary>
+        private void tsbPermissions_Click(object sender, EventArgs e)
+        {
+            if (listViewFilter1.SelectedItems.Count != 1)
+            {
+                MessageBox.Show("Select Single File to Proceed....", "CyviRex Permission Manager - Information ", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+            ListViewItem item = listViewFilter1.SelectedItems[0];
+            FilePermCls file = (FilePermCls)ht[item.Text + item.SubItems[1].Text];
+            if (new frmPermissions(file).ShowDialog() == DialogResult.OK)
+            {
+                SetRuleColumns(item, file);
+                listViewFilter1_SelectedIndexChanged(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// Writes a file's rules into its row, in the text CreateDataTable1 reads back.
+        /// </summary>
+        private void SetRuleColumns(ListViewItem item, FilePermCls file)
+        {
+            item.SubItems[5].Text = "VIEW" + (file.propFilePSave ? ",SAVE" : "") + (file.propFilePPrint ? ",PRINT" : "");
+            string denied = (file.propFilePSave ? "" : ",SAVE") + (file.propFilePPrint ? "" : ",PRINT");
+            item.SubItems[6].Text = denied == string.Empty ? "-" : denied.Substring(1);
+            item.SubItems[7].Text = file.PropCBACCESS ? file.PropCBACCESSDATE : "-";
+            item.SubItems[8].Text = file.propFilePExp ? file.propFilePExpDate : "-";
+            item.SubItems[9].Text = file.PropSetNViews ? file.propFilePNViews : "-";
+            item.SubItems[10].Text = file.PropCBSetHours ? file.PropPtxtviewhours + ":" + file.PropPtxtviewminuts : "-";
+            item.SubItems[11].Text = file.propFilePPwd ? "YES" : "NO";
+        }
+
+        private void EnableFileCommands(bool enabled)
+        {
+            tsmiFilePermissions.Enabled = tsbPermissions.Enabled = permissionsToolStripMenuItem1.Enabled = enabled;
+            tsmiClear.Enabled = tsbClear.Enabled = tsmiSelectAll.Enabled = enabled;
+            tsbProperties.Enabled = tsmiProperties.Enabled = tsbMail.Enabled = enabled;
+        }
+
+        private ListViewItem FindItem(string fileName)
+        {
+            foreach (ListViewItem item in listViewFilter1.Items)
+            {
+                if (item.Text + item.SubItems[1].Text == fileName)
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+
+        // The file at the node selected in the package tree
+        private string GetExtension()
+        {
+            return new FileInfo(ShellOperations.GetFilePath(treeView1.SelectedNode)).Extension;
+        }
+
+        private string GetSize()
+        {
+            return GetSizeNew(ShellOperations.GetFilePath(treeView1.SelectedNode));
+        }
+
+        private string GetCreated()
+        {
+            return File.GetCreationTime(ShellOperations.GetFilePath(treeView1.SelectedNode)).ToString();
+        }
+
+        /// <summary>
+        /// The file's size as "B", "KB" or "MB" text, rounded to two decimals.
+        /// </summary>
+        private string GetSizeNew(string path)
+        {
+            double size = new FileInfo(path).Length;
+            if (size >= 1024 * 1024)
+            {
+                return Math.Round(size / 1024 / 1024, 2) + " MB";
+            }
+            if (size >= 1024)
+            {
+                return Math.Round(size / 1024, 2) + " KB";
+            }
+            return size + " B";
+        }
+
+        /// <summary>
+        /// Records the file in ht under its file name, with every permission allowed and no rule set.
+        /// </summary>
+        private void SetFileDetails(string path)
+        {
+            FileInfo fi = new FileInfo(path);
+            FilePermCls file = new FilePermCls();
+            file.propFileName = fi.Name;
+            file.propFileExt = fi.Extension;
+            file.propFileSize = GetSizeNew(path);
+            file.propRatio = "0%";
+            file.propFileCDate = fi.CreationTime.ToString();
+            file.propFileADate = fi.LastAccessTime.ToString();
+            file.propFileMDate = fi.LastWriteTime.ToString();
+            file.propFileFPath = fi.FullName;
+            file.propFilePView = file.propFilePSave = file.propFilePPrint = true;
+            ht[fi.Name] = file;
+        }
+
+        private Icon IconFromFileType(string path)
+        {
+            return Icon.ExtractAssociatedIcon(path);
+        }
+
+        // The large image list scales the same icon to its own size.
+        private Icon LargeIconFromFileType(string path)
+        {
+            return IconFromFileType(path);
+        }
+
+        private void oPenWrdDoc(FilePermCls fileDetails)
+        {
+            _wordApp = new Microsoft.Office.Interop.Word.Application();
+            _wordApp.DocumentBeforeClose += Application_DocumentBeforeClose;
+            object fileName = ZipAppPath + "\\" + fileDetails.propFileName;
+            aDoc = _wordApp.Documents.Open(ref fileName);
+            PntScrn = new KeyboardHook();
+            msgFlg = true;
+        }
+
+        private void oPenPPT(FilePermCls fileDetails)
+        {
+            pptApp = new Microsoft.Office.Interop.PowerPoint.Application();
+            pptApp.PresentationClose += pptApp_PresentationClose;
+            pptApp.SlideShowEnd += pptApp_SlideShowEnd;
+            aPpt = pptApp.Presentations.Open(ZipAppPath + "\\" + fileDetails.propFileName);
+            PntScrn = new KeyboardHook();
+            msgFlg = true;
+        }
+
+        private void oPenXlWB(FilePermCls fileDetails)
+        {
+            xlApp = new Microsoft.Office.Interop.Excel.Application();
+            xlApp.WorkbookOpen += xlApp_WorkbookOpen;
+            xlApp.WorkbookBeforeClose += xlApp_WorkbookBeforeClose;
+            aBook = xlApp.Workbooks.Open(ZipAppPath + "\\" + fileDetails.propFileName);
+            PntScrn = new KeyboardHook();
+            msgFlg = true;
+        }
+
+        // The password fields of the rules XML
+        private string Encrypt(string text)
+        {
+            return Convert.ToBase64String(CryptoHelp.Transform(Encoding.UTF8.GetBytes(text), string.Empty, true));
+        }
+
+        private string Decrypt(string text)
+        {
+            return Encoding.UTF8.GetString(CryptoHelp.Transform(Convert.FromBase64String(text), string.Empty, false));
+        }
+
+        private string ReadOpenPasswdXMLFile(string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            return doc.SelectSingleNode("XMLFPM/OpenPasswd/OpenPasswd").InnerText;
+        }
+
+        /// <summary>
+        /// Lists the packages folder: its files under one root node.
+        /// </summary>
+        private void TreeViewLoad()
+        {
+            treeView1.Nodes.Clear();
+            TreeNode root = treeView1.Nodes.Add(new DirectoryInfo(strprotectdocpath).Name);
+            foreach (FileInfo fi in new DirectoryInfo(strprotectdocpath).GetFiles())
+            {
+                root.Nodes.Add(fi.Name);
+            }
+            root.Expand();
+        }
+
+        /// <summary>
+        /// After a package is deleted: when it was the one shown, the window shows none.
+        /// </summary>
+        private void DeleteRefresh()
+        {
+            if (sfname != null && !File.Exists(sfname))
+            {
+                listViewFilter1.Items.Clear();
+                ht.Clear();
+                blnopen = blnPackageClick = blnNewFile = false;
+                sfname = null;
+                Text = "CyviRex Permission Manager";
+                tsTxtFpmName.Text = string.Empty;
+                tsbAdd.Enabled = tsmiAdd.Enabled = tsbSave.Enabled = tsmiSave.Enabled = tSMIPassword.Enabled = false;
+                EnableFileCommands(false);
+                UpdateTotalSize();
+                listViewFilter1_SelectedIndexChanged(this, EventArgs.Empty);
+            }
+        }
+
+        // The selected file's entry
+        private bool IsEntrySelected(ZipEntry entry)
+        {
+            return entry.getName() == listViewFilter1.SelectedItems[0].Text + listViewFilter1.SelectedItems[0].SubItems[1].Text;
+        }
+
+        // An entry of a file still listed; the rules XML and removed files are not kept.
+        private bool IsEntryUnexisted(ZipEntry entry)
+        {
+            return ht.ContainsKey(entry.getName());
+        }
     }
 }
