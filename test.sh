@@ -14,6 +14,6 @@ cp "$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"xun
 touch stubs/SystemRoot/explorer.exe
 home=$(mktemp -d)
 status=0
-HOME=$home SystemRoot=$PWD/stubs/SystemRoot MONO_IOMAP=all xvfb-run -a mono $out/xunit.console.exe $out/Tests.dll | tee $home/result.txt || status=$?
+HOME=$home SystemRoot=$PWD/stubs/SystemRoot MONO_IOMAP=all timeout 1800 xvfb-run -a mono $out/xunit.console.exe $out/Tests.dll | tee $home/result.txt || status=$?
 awk -F'[:,] *' '/Total: / { print $2 - $6 - $8 " passed, " $6 + $4 " failed" }' $home/result.txt
 exit $status

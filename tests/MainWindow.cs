@@ -122,6 +122,13 @@ namespace Tests
         /// <summary>Adds the files through the Add command's file dialog.</summary>
         public void Add(params string[] paths)
         {
+            ChooseFiles(paths);
+            Call("tsbAdd_Click", this, EventArgs.Empty);
+        }
+
+        /// <summary>Answers the next file dialog with these files.</summary>
+        public void ChooseFiles(params string[] paths)
+        {
             Answer(f =>
             {
                 foreach (Control c in f.Controls)
@@ -132,7 +139,6 @@ namespace Tests
                 }
                 FindButton(f, "Open").PerformClick();
             });
-            Call("tsbAdd_Click", this, EventArgs.Empty);
         }
 
         public void Select(params int[] rows)
@@ -165,19 +171,29 @@ namespace Tests
 
         private void Tick(object sender, EventArgs e)
         {
-            answered.RemoveWhere(f => !f.Visible);
             foreach (Form f in new ArrayList(Application.OpenForms))
             {
                 if (!f.Modal || !f.Visible || answered.Contains(f))
                     continue;
                 answered.Add(f);
+                Form shown = f;
+                f.VisibleChanged += delegate { answered.Remove(shown); };
                 FieldInfo text = Field(f.GetType(), "msgbox_text");
                 if (text != null)
                     Messages.Add((string)text.GetValue(f));
-                if (answers.Count > 0)
-                    answers.Dequeue()(f);
-                else
+                try
+                {
+                    if (answers.Count > 0)
+                        answers.Dequeue()(f);
+                    else
+                        f.DialogResult = DialogResult.Cancel;
+                }
+                catch (Exception failure)
+                {
+                    // an answer not for this dialog: it is cancelled and the test fails on what follows
+                    Messages.Add(failure.Message);
                     f.DialogResult = DialogResult.Cancel;
+                }
             }
         }
 
