@@ -108,15 +108,33 @@ namespace Tests
             return path;
         }
 
-        /// <summary>New package of this name in the packages folder, with no passwords and no files.</summary>
-        public void NewPackage(string name)
+        /// <summary>New package of this name in the packages folder, with no files and no edit password.</summary>
+        public void NewPackage(string name, string openPassword = null)
         {
             Click("OK", f =>
             {
                 Control<TextBox>(f, "txtName").Text = name;
                 Control<CheckBox>(f, "chboxAddDialog").Checked = false;
+                Control<CheckBox>(f, "chboxpassDialog").Checked = openPassword != null;
+                Control<TextBox>(f, "txtEnterOpenPasswd").Text = Control<TextBox>(f, "txtReEnterOpenPasswd").Text = openPassword;
             });
             Call("tsbNew_Click", this, EventArgs.Empty);
+        }
+
+        /// <summary>Saves a new package of these files and returns its path.</summary>
+        public string SavePackage(string name, params string[] files)
+        {
+            NewPackage(name);
+            Add(files);
+            Get<ToolStripButton>("tsbSave").PerformClick();
+            return Packages + "/" + name + ".fpm";
+        }
+
+        public void OpenFromTree(string package)
+        {
+            TreeNode root = Get<TreeView>("treeView1").Nodes[0];
+            TreeNode node = root.Nodes[Array.IndexOf(StartTests.NodeTexts(root), package)];
+            Call("treeView1_NodeMouseDoubleClick", node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0));
         }
 
         /// <summary>Adds the files through the Add command's file dialog.</summary>
