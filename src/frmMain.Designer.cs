@@ -62,7 +62,6 @@ namespace BellaZa
             // package name, totals and busy image
             this.toolStripLabel2 = new ToolStripLabel("Package:");
             this.tsTxtFpmName = new ToolStripTextBox();
-            this.tsTxtFpmName.ReadOnly = true;
             this.tsTxtFpmName.Size = new System.Drawing.Size(200, 25);
             this.toolStripLabel4 = new ToolStripLabel("Total Files:  0, Total Size: 0 B");
             this.toolStripLabel5 = new ToolStripLabel();
@@ -92,6 +91,7 @@ namespace BellaZa
             this.treeView1.HideSelection = false;
             this.treeView1.KeyUp += new KeyEventHandler(this.treeView1_KeyUp);
             this.treeView1.ItemDrag += new ItemDragEventHandler(this.treeView1_ItemDrag);
+            this.treeView1.MouseMove += new MouseEventHandler(this.treeView1_MouseMove);
             this.treeView1.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(this.treeView1_NodeMouseDoubleClick);
 
             // file list

@@ -422,6 +422,17 @@ namespace BellaZa
             treeView1.DoDragDrop(treeView1.SelectedNode.Text, DragDropEffects.Copy);
         }
 
+        // Mono's TreeView raises no ItemDrag: there the drag starts when the mouse moves with the
+        // left button held on a node.
+        private void treeView1_MouseMove(object sender, MouseEventArgs e)
+        {
+            TreeNode node = treeView1.GetNodeAt(e.X, e.Y);
+            if (e.Button == MouseButtons.Left && node != null && Type.GetType("Mono.Runtime") != null)
+            {
+                treeView1_ItemDrag(sender, new ItemDragEventArgs(e.Button, node));
+            }
+        }
+
         private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             string path = ShellOperations.GetFilePath(e.Node);

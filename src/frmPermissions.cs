@@ -96,8 +96,9 @@ namespace BellaZa
             file.PropSetNViews = CBSetNViews.Checked;
             file.propFilePNViews = CBSetNViews.Checked ? txtNViews.Text : string.Empty;
             file.PropCBSetHours = CBSetHours.Checked;
-            file.PropPtxtviewhours = CBSetHours.Checked ? Ptxtviewhours.Text : string.Empty;
-            file.PropPtxtviewminuts = CBSetHours.Checked ? Ptxtviewminuts.Text : string.Empty;
+            // a blank part of the viewable time is none of it
+            file.PropPtxtviewhours = CBSetHours.Checked ? (Ptxtviewhours.Text == string.Empty ? "0" : Ptxtviewhours.Text) : string.Empty;
+            file.PropPtxtviewminuts = CBSetHours.Checked ? (Ptxtviewminuts.Text == string.Empty ? "0" : Ptxtviewminuts.Text) : string.Empty;
             file.propFilePPwd = chkPassword.Checked;
             file.propFilePPwdText = chkPassword.Checked ? txtPassword.Text : string.Empty;
         }
