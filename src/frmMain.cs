@@ -344,6 +344,12 @@ namespace BellaZa
             {
                 return;
             }
+            if (listViewFilter1.Items.Count == 0)
+            {
+                // as the drop handler does on the first row
+                tSMIPassword.Enabled = false;
+                tsmiSave.Enabled = tsbSave.Enabled = tsmiClose.Enabled = tsmiSaveAs.Enabled = true;
+            }
             foreach (string path in openFileDialog1.FileNames)
             {
                 FileInfo fi = new FileInfo(path);
