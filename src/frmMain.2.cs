@@ -326,7 +326,7 @@ namespace BellaZa
                     newRow["Passwordprotect"] = true;
 
                 // FPMFilePath is filled only after ZipAppPath has been set. That happens on the
-                // first double-click.
+                // first double-click, Save or Open.
                 if (this.ZipAppPath != string.Empty)
                     newRow["FPMFilePath"] = this.ZipAppPath;
 

@@ -370,7 +370,7 @@ namespace BellaZa
             // get total file size
             if (listViewFilter1.Items.Count > 0)
             {
-                // The total is recomputed from disk on every drop, using the path in each row's ht
+                // The total is recomputed from disk on every call, using the path in each row's ht
                 // record. FileInfo.Length throws if the file at that path no longer exists.
                 double totalsize = 0.0;
                 for (int iCount = 0; iCount < listViewFilter1.Items.Count; iCount++)

@@ -312,7 +312,7 @@ namespace BellaZa
         FilePermCls FPC = new FilePermCls();
         // Seconds the open document has been viewed, counted by timer2.
         int t;
-        // Set while a document with a viewable time is open, so its end is announced once.
+        // Set when a document opens, so the end of its viewable time is announced once.
         bool msgFlg;
         KeyboardHook PntScrn;
 
