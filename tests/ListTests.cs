@@ -16,16 +16,6 @@ namespace Tests
             return texts;
         }
 
-        private static void Drop(MainWindow w, string node)
-        {
-            TreeView tree = w.Get<TreeView>("treeView1");
-            tree.SelectedNode = tree.Nodes[0].Nodes[Array.IndexOf(StartTests.NodeTexts(tree.Nodes[0]), node)];
-            DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.Text, node), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
-            w.Call("listViewFilter1_DragEnter", w.List, e);
-            Assert.Equal(DragDropEffects.Copy, e.Effect);
-            w.Call("listViewFilter1_DragDrop", w.List, e);
-        }
-
         [Fact]
         public void AddListsEachFileWithItsRecordAndTheTotal()
         {
@@ -82,22 +72,22 @@ namespace Tests
             using (MainWindow w = new MainWindow())
             {
                 w.NewPackage("drag");
-                Drop(w, "drag.txt");
+                w.Drop("drag.txt");
                 Assert.Equal(new[] { "drag", ".txt", "10 B", "0%" }, new ArraySegment<string>(Row(w.List.Items[0]), 0, 4));
                 Assert.Equal(12, w.List.Items[0].SubItems.Count);
                 Assert.True(MainWindow.Records.ContainsKey("drag.txt"));
                 Assert.Equal("Total Files: 1, Total Size: 10 B", w.Get<ToolStripLabel>("toolStripLabel4").Text);
 
-                Drop(w, "other.fpm");
+                w.Drop("other.fpm");
                 Assert.Equal("Sorry! you can not add FPM file.", w.Messages[0]);
                 Assert.Single(w.List.Items);
 
                 object first = MainWindow.Records["drag.txt"];
                 w.Click("No");
-                Drop(w, "drag.txt");
+                w.Drop("drag.txt");
                 Assert.Same(first, MainWindow.Records["drag.txt"]);
                 w.Click("Yes");
-                Drop(w, "drag.txt");
+                w.Drop("drag.txt");
                 Assert.Single(w.List.Items);
                 Assert.NotSame(first, MainWindow.Records["drag.txt"]);
                 Assert.Equal(12, w.List.Items[0].SubItems.Count);

@@ -130,11 +130,27 @@ namespace Tests
             return Packages + "/" + name + ".fpm";
         }
 
-        public void OpenFromTree(string package)
+        /// <summary>The package tree's node of this file.</summary>
+        public TreeNode Node(string text)
         {
             TreeNode root = Get<TreeView>("treeView1").Nodes[0];
-            TreeNode node = root.Nodes[Array.IndexOf(StartTests.NodeTexts(root), package)];
+            return root.Nodes[Array.IndexOf(StartTests.NodeTexts(root), text)];
+        }
+
+        public void OpenFromTree(string package)
+        {
+            TreeNode node = Node(package);
             Call("treeView1_NodeMouseDoubleClick", node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0));
+        }
+
+        /// <summary>Drops the tree's node of this file onto the list, as a drag from the tree does.</summary>
+        public void Drop(string node)
+        {
+            Get<TreeView>("treeView1").SelectedNode = Node(node);
+            DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.Text, node), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+            Call("listViewFilter1_DragEnter", List, e);
+            Assert.Equal(DragDropEffects.Copy, e.Effect);
+            Call("listViewFilter1_DragDrop", List, e);
         }
 
         /// <summary>Adds the files through the Add command's file dialog.</summary>

@@ -150,7 +150,7 @@ namespace Tests
             {
                 string package = w.SavePackage("gone", w.NewFile("a.txt", 10));
                 TreeView tree = w.Get<TreeView>("treeView1");
-                tree.SelectedNode = tree.Nodes[0].Nodes[Array.IndexOf(StartTests.NodeTexts(tree.Nodes[0]), "gone.fpm")];
+                tree.SelectedNode = w.Node("gone.fpm");
                 w.Reply(DialogResult.No);
                 w.Call("treeView1_KeyUp", tree, new KeyEventArgs(Keys.Delete));
                 Assert.True(File.Exists(package));
@@ -173,10 +173,8 @@ namespace Tests
             File.WriteAllBytes(MainWindow.Packages + "/loose.txt", new byte[5]);
             using (MainWindow w = new MainWindow(package))
             {
-                TreeView tree = w.Get<TreeView>("treeView1");
-                tree.SelectedNode = tree.Nodes[0].Nodes[Array.IndexOf(StartTests.NodeTexts(tree.Nodes[0]), "loose.txt")];
                 w.Reply(DialogResult.Yes);
-                w.Call("listViewFilter1_DragDrop", w.List, new DragEventArgs(new DataObject(DataFormats.Text, "loose.txt"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                w.Drop("loose.txt");
                 Assert.Equal("loose", w.List.Items[0].Text);
                 Assert.Single(w.List.Items);
                 Assert.Equal(12, w.List.Items[0].SubItems.Count);
