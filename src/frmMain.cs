@@ -72,15 +72,14 @@ namespace BellaZa
                     /// only fmt and iImage to be applied.
                     /// </summary>
                     public uint mask;
-                    public int cx;
-                    [MarshalAs(UnmanagedType.LPTStr)] public string pszText;
-                    public IntPtr hbm;
-                    public int cchTextMax;
                     /// <summary>
                     /// Must include LVCFMT_IMAGE, with LVCF_FMT set in mask, for the header to show
                     /// the image given by iImage.
                     /// </summary>
                     public int fmt;
+                    public int cx;
+                    [MarshalAs(UnmanagedType.LPTStr)] public string pszText;
+                    public int cchTextMax;
                     public int iSubItem;
                     /// <summary>
                     /// Zero-based index into the image list attached to the header, read only when
