@@ -85,27 +85,6 @@ namespace BellaZa
                 // blnDialogOk false, so no package is created.
                 while (this.custNewFileDlg.ShowDialog() == DialogResult.OK) 
                 {
-                    // This clearing runs on every OK, before the password checks. The current
-                    // list, passwords and the shared table are therefore already reset even when
-                    // validation then sends the user back to the dialog.
-                    if (listViewFilter1.Items.Count > 0)
-                    {
-                        // Count is captured first because it shrinks with every removal; index 0
-                        // always exists until the list is empty.
-                        int cnt = listViewFilter1.Items.Count;
-                        for (int i = 0; i < cnt; i++)
-                        {
-                            listViewFilter1.Items.RemoveAt(0);
-                        }
-                        blnedit = false;
-                        blnopen = false;
-                        Editpasswd = string.Empty;
-                        Openpasswd = string.Empty;
-                        blnPackageClick = false;
-
-                        ht.Clear();
-
-                    }
                     frmFIconInstance.Hide();
 
                     if (custNewFileDlg.chboxpassDialog.Checked == true)
@@ -169,6 +148,26 @@ namespace BellaZa
 
                 if (blnDialogOk)
                 {
+                    // The current list, passwords and the shared table are reset only once the
+                    // dialog is accepted, so a refused or cancelled dialog keeps them. Openpasswd
+                    // already holds the new package's value, set in the loop.
+                    if (listViewFilter1.Items.Count > 0)
+                    {
+                        // Count is captured first because it shrinks with every removal; index 0
+                        // always exists until the list is empty.
+                        int cnt = listViewFilter1.Items.Count;
+                        for (int i = 0; i < cnt; i++)
+                        {
+                            listViewFilter1.Items.RemoveAt(0);
+                        }
+                        blnedit = false;
+                        blnopen = false;
+                        Editpasswd = string.Empty;
+                        blnPackageClick = false;
+
+                        ht.Clear();
+
+                    }
                     if (blnEditPasswd)
                     {
                         tSMIPassword.Checked = true;
@@ -210,6 +209,7 @@ namespace BellaZa
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
        

@@ -163,7 +163,13 @@ namespace Tests
         /// <summary>Answers the next file dialog with these files.</summary>
         public void ChooseFiles(params string[] paths)
         {
-            Answer(f =>
+            Answer(Choose(paths));
+        }
+
+        /// <summary>The answer to a file dialog that chooses these files.</summary>
+        public static Action<Form> Choose(params string[] paths)
+        {
+            return f =>
             {
                 foreach (Control c in f.Controls)
                 {
@@ -172,7 +178,7 @@ namespace Tests
                         box.Text = "\"" + string.Join("\" \"", paths) + "\"";
                 }
                 FindButton(f, "Open").PerformClick();
-            });
+            };
         }
 
         public void Select(params int[] rows)

@@ -49,6 +49,33 @@ namespace Tests
                 Assert.Equal("a", w.Get<string>("Openpasswd"));
                 Assert.True(w.Get<ToolStripMenuItem>("tSMIPassword").Checked);
                 Assert.True(w.Get<ToolStripButton>("tsbAdd").Enabled);
+
+                // a refused, then cancelled dialog keeps the package shown
+                w.Add(w.NewFile("kept.txt", 1));
+                w.Click("OK", f =>
+                {
+                    MainWindow.Control<CheckBox>(f, "chboxpassDialog").Checked = true;
+                    MainWindow.Control<TextBox>(f, "txtEnterOpenPasswd").Text = "x";
+                    MainWindow.Control<TextBox>(f, "txtReEnterOpenPasswd").Text = "y";
+                });
+                w.Answer(f => f.DialogResult = DialogResult.OK);
+                w.Click("Cancel");
+                w.Call("tsbNew_Click", w, EventArgs.Empty);
+                Assert.Single(w.List.Items);
+                Assert.True(MainWindow.Records.ContainsKey("kept.txt"));
+                Assert.Equal("a", w.Get<string>("Openpasswd"));
+
+                // a failure while the new package takes its files is told
+                string gone = w.NewFile("gone.txt", 1);
+                w.Click("OK", f => MainWindow.Control<TextBox>(f, "txtName").Text = "next");
+                Action<Form> choose = MainWindow.Choose(gone);
+                w.Answer(f =>
+                {
+                    choose(f);
+                    File.Delete(gone);
+                });
+                w.Call("tsbNew_Click", w, EventArgs.Empty);
+                Assert.Contains("gone.txt", w.Messages[w.Messages.Count - 1]);
             }
         }
 
