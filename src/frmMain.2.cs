@@ -533,9 +533,8 @@ namespace BellaZa
                                         }
                                     }
                                 }
-                                // The wait cursor and busy image are restored only when no
-                                // exception occurs. After an exception, the catch below shows the
-                                // message instead.
+                                // After an exception, the catch below restores them and shows
+                                // the message.
                                 Cursor.Current = Cursors.Arrow;
                                 toolStripLabel5.Image = bm3;
                                 Application.DoEvents();
@@ -551,6 +550,8 @@ namespace BellaZa
                 {
                     // Any failure while opening an entry, including title parsing and extraction,
                     // ends up here as a message box.
+                    Cursor.Current = Cursors.Arrow;
+                    toolStripLabel5.Image = bm3;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -634,6 +635,8 @@ namespace BellaZa
                 }
                 catch (Exception ex)
                 {
+                    Cursor.Current = Cursors.Arrow;
+                    toolStripLabel5.Image = bm3;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -733,6 +736,8 @@ namespace BellaZa
                 }
                 catch (Exception ex)
                 {
+                    Cursor.Current = Cursors.Arrow;
+                    toolStripLabel5.Image = bm3;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
