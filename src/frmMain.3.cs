@@ -35,14 +35,12 @@ namespace BellaZa
                 if (blnopen)
                 {
                     FileInfo fi = new FileInfo(ShellOperations.GetFilePath(treeView1.SelectedNode));
-                    // The name must contain a dot. LastIndexOf returns -1 otherwise, and Substring
-                    // then throws. The base name is everything before the last dot, so
-                    // "report.v2.docx" gives "report.v2".
+                    // The base name is everything before the last dot, so "report.v2.docx" gives
+                    // "report.v2"; a name without a dot is its own base name.
                     int len = fi.Name.LastIndexOf(".");
-                    string clnName = fi.Name.Substring(0, len);
-                    // Extension comparison is ordinal and case-sensitive, so ".FPM" is not caught
-                    // by this test.
-                    if (fi.Extension != ".fpm")
+                    string clnName = len < 0 ? fi.Name : fi.Name.Substring(0, len);
+                    // The extension is compared in lower case, so ".FPM" is caught by this test too.
+                    if (fi.Extension.ToLower() != ".fpm")
                     {
                         DialogResult dlgYN = MessageBox.Show("To create new FPM file you need to close Opened FPM file.\n        Do you want to close Opened FPM file?", "CyviRex Permission Manager - Message ", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
                         if (dlgYN == DialogResult.Yes)
@@ -174,13 +172,13 @@ namespace BellaZa
                                 SetFileDetails(ShellOperations.GetFilePath(treeView1.SelectedNode));
                             }
                         }
-                        else if (fi.Extension == ".fpm")
-                        {
-                            MessageBox.Show("Sorry! you can not add FPM file.", "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                        }
-                        // Clearing this makes MouseMove return at once until it is set again.
-                        tlv2_mdown = false;
                     }
+                    else if (fi.Extension.ToLower() == ".fpm")
+                    {
+                        MessageBox.Show("Sorry! you can not add FPM file.", "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    }
+                    // Clearing this makes MouseMove return at once until it is set again.
+                    tlv2_mdown = false;
                 }
             #endregion
 
@@ -189,8 +187,8 @@ namespace BellaZa
                 {
                     FileInfo fi = new FileInfo(ShellOperations.GetFilePath(treeView1.SelectedNode));
                     int len = fi.Name.LastIndexOf(".");
-                    string clnName = fi.Name.Substring(0, len);
-                    if (fi.Extension != ".fpm")
+                    string clnName = len < 0 ? fi.Name : fi.Name.Substring(0, len);
+                    if (fi.Extension.ToLower() != ".fpm")
                     {
                         itmFiles = new ListViewItem(clnName);
                         if (listViewFilter1.Items.Count > 0)
@@ -256,14 +254,15 @@ namespace BellaZa
                                 // Without it, the existing row is kept and nothing is added.
                                 if (cwfm.blntemp)
                                 {
-                                    // Replace removes the old row(s) by base name and the old ht
-                                    // record, then builds the row from the dropped file itself.
+                                    // Replace removes the old row of that name and extension and
+                                    // the old ht record, then builds the row from the dropped file
+                                    // itself. The rows are walked backwards, so a removal skips none.
                                     int len1 = FPCExisting.propFileName.LastIndexOf(".");
-                                    string clnName1 = FPCExisting.propFileName.Substring(0, len1);
+                                    string clnName1 = len1 < 0 ? FPCExisting.propFileName : FPCExisting.propFileName.Substring(0, len1);
                                     ListViewItem itmFilesE = new ListViewItem(clnName1);
-                                    for (iCount = 0; iCount < listViewFilter1.Items.Count; iCount++)
+                                    for (iCount = listViewFilter1.Items.Count - 1; iCount >= 0; iCount--)
                                     {
-                                        if (listViewFilter1.Items[iCount].SubItems[0].Text == clnName1)
+                                        if (listViewFilter1.Items[iCount].SubItems[0].Text == clnName1 && listViewFilter1.Items[iCount].SubItems[1].Text == fi.Extension)
                                         {
                                             listViewFilter1.Items[iCount].Remove();
                                         }
@@ -351,7 +350,7 @@ namespace BellaZa
                             SetFileDetails(ShellOperations.GetFilePath(treeView1.SelectedNode));
                         }
                     }
-                    else if (fi.Extension == ".fpm")
+                    else if (fi.Extension.ToLower() == ".fpm")
                     {
                         MessageBox.Show("Sorry! you can not add FPM file.", "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
@@ -371,7 +370,7 @@ namespace BellaZa
             if (listViewFilter1.Items.Count > 0)
             {
                 // The total is recomputed from disk on every call, using the path in each row's ht
-                // record. FileInfo.Length throws if the file at that path no longer exists.
+                // record. A row without a record, or whose file is no longer there, adds nothing.
                 double totalsize = 0.0;
                 for (int iCount = 0; iCount < listViewFilter1.Items.Count; iCount++)
                 {
@@ -381,6 +380,10 @@ namespace BellaZa
                         FPC = ((FilePermCls)(ht[listViewFilter1.Items[iCount].Text + listViewFilter1.Items[iCount].SubItems[1].Text]));
                     }
                     string strFileName1 = FPC.propFileFPath;
+                    if (!File.Exists(strFileName1))
+                    {
+                        continue;
+                    }
                     FileInfo fle = new FileInfo(strFileName1);
                     totalsize = totalsize + fle.Length;
 

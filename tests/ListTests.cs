@@ -69,6 +69,7 @@ namespace Tests
             Directory.CreateDirectory(MainWindow.Packages);
             File.WriteAllBytes(MainWindow.Packages + "/drag.txt", new byte[10]);
             File.WriteAllBytes(MainWindow.Packages + "/other.fpm", new byte[10]);
+            File.WriteAllBytes(MainWindow.Packages + "/noext", new byte[3]);
             using (MainWindow w = new MainWindow())
             {
                 w.NewPackage("drag");
@@ -86,14 +87,24 @@ namespace Tests
                 w.Click("No");
                 w.Drop("drag.txt");
                 Assert.Same(first, MainWindow.Records["drag.txt"]);
+                w.Add(w.NewFile("drag.doc", 4));
                 w.Click("Yes");
                 w.Drop("drag.txt");
-                Assert.Single(w.List.Items);
+                Assert.Equal(new[] { "drag.doc", "drag.txt" }, new[] { w.List.Items[0].Text + w.List.Items[0].SubItems[1].Text, w.List.Items[1].Text + w.List.Items[1].SubItems[1].Text });
                 Assert.NotSame(first, MainWindow.Records["drag.txt"]);
-                Assert.Equal(12, w.List.Items[0].SubItems.Count);
+                Assert.Equal(12, w.List.Items[1].SubItems.Count);
+
+                // a name without an extension, while a listed file is gone from its folder
+                string moved = w.NewFile("moved.txt", 7);
+                w.Add(moved);
+                File.Delete(moved);
+                w.Drop("noext");
+                Assert.Equal(new[] { "noext", "" }, new ArraySegment<string>(Row(w.List.Items[3]), 0, 2));
+                Assert.Equal("Total Files: 4, Total Size: 17 B", w.Get<ToolStripLabel>("toolStripLabel4").Text);
             }
             File.Delete(MainWindow.Packages + "/drag.txt");
             File.Delete(MainWindow.Packages + "/other.fpm");
+            File.Delete(MainWindow.Packages + "/noext");
         }
 
         [Fact]
