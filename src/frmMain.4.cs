@@ -356,6 +356,7 @@ namespace BellaZa
             }
             catch (Exception e)
             {
+                MessageBox.Show(e.Message, "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

@@ -124,6 +124,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AFileThatCannotBeOpenedSaysWhy()
+        {
+            using (MainWindow w = new MainWindow())
+            {
+                Package(w, "notes", r => { });
+                Open(w);
+                Assert.Single(w.Messages);
+                Assert.Null(Window("WINWORD"));
+            }
+        }
+
+        [Fact]
         public void APasswordProtectedFileRefusesAWrongPassword()
         {
             using (MainWindow w = new MainWindow())
