@@ -222,6 +222,7 @@ namespace BellaZa
             // "Enable".
             RegistryKey key = Registry.CurrentUser.CreateSubKey(keyPath);
             qrefstatus = (string)key.GetValue("QRef");
+            key.Close();
             QuickReference objQRef = new QuickReference();
             if (qrefstatus == "Enable")
             {

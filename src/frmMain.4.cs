@@ -699,8 +699,10 @@ namespace BellaZa
                 {
                     password p = new password();
                     p.Text = "Set Open Password For Package";
-                    p.ShowDialog();
-                    Openpasswd = p.txtnew.Text;
+                    if (p.ShowDialog() == DialogResult.OK)
+                    {
+                        Openpasswd = p.txtnew.Text;
+                    }
 
                 }
             }
@@ -732,7 +734,7 @@ namespace BellaZa
         {
             if (e.KeyCode == Keys.Delete)
             {
-                if (this.treeView1.SelectedNode.Parent != null)
+                if (this.treeView1.SelectedNode != null && this.treeView1.SelectedNode.Parent != null)
                 {
                     string fName;
 

@@ -39,7 +39,8 @@ namespace Tests
         [Fact]
         public void QuickReferenceCheckboxFollowsAndWritesTheQRefSetting()
         {
-            RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\st6unst#1\\Settings");
+            string path = "Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\st6unst#1\\Settings";
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(path);
             key.SetValue("QRef", "Enable");
             using (MainWindow w = new MainWindow())
             {
@@ -52,7 +53,8 @@ namespace Tests
                 });
                 w.Get<ToolStripMenuItem>("tsmiQuickRef").PerformClick();
                 Assert.False(shown);
-                Assert.Equal("Disable", key.GetValue("QRef"));
+                // read anew: the program closes its key, and Mono then drops what an older key holds
+                Assert.Equal("Disable", Registry.CurrentUser.OpenSubKey(path).GetValue("QRef"));
 
                 w.Answer(f =>
                 {
