@@ -534,8 +534,8 @@ namespace BellaZa
                                         }
                                     }
                                 }
-                                // After an exception, the catch below restores them and shows
-                                // the message.
+                                // The wait cursor and busy image are restored here, and after an
+                                // exception by the catch below, which also shows the message.
                                 Cursor.Current = Cursors.Arrow;
                                 toolStripLabel5.Image = bm3;
                                 Application.DoEvents();
