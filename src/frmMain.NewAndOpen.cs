@@ -385,9 +385,9 @@ namespace BellaZa
                     // The header image list has to be assigned before LVM_SETCOLUMN, otherwise
                     // iImage has no list to index into.
                     LVCOLUMN lvc = new LVCOLUMN();
-                    // 0x1 and 0x10 are the LVCF_FMT and LVCF_IMAGE bits, so the control reads only
+                    // Only the LVCF_FMT and LVCF_IMAGE bits are set, so the control reads only
                     // fmt and iImage. The remaining fields are zeroed and ignored.
-                    lvc.mask = 0x00000001 | 0x00000010; //mask sets the valid field to the iinnter bit       
+                    lvc.mask = LVCF_FMT | LVCF_IMAGE;
                     // fmt replaces the column's whole format, so the column also loses any right
                     // or centre alignment it had. Only the clicked column is changed; a column
                     // sorted earlier keeps its arrow image.
@@ -419,7 +419,7 @@ namespace BellaZa
                     //Assign image list to the listview header
                     SendMessage(listViewHeader, HDM_SETIMAGELIST, 0, (UInt32)imageList1.Handle);
                     LVCOLUMN lvc = new LVCOLUMN();
-                    lvc.mask = 0x00000001 | 0x00000010; //mask sets the valid field to the iinnter bit       
+                    lvc.mask = LVCF_FMT | LVCF_IMAGE;
                     lvc.fmt = LVCFMT_IMAGE;  // image format     
                     lvc.iImage = 1;  // index no. in the image lists        
                     lvc.pszText = null;
