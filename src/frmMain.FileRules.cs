@@ -44,7 +44,7 @@ namespace BellaZa
                             }
                             else
                             {
-                                Process.Start(fileDetails.propFileFPath.ToString());
+                                Process.Start(fileDetails.propFileFPath);
                             }
                         }
                         else
@@ -75,7 +75,7 @@ namespace BellaZa
                                 }
                                 else
                                 {
-                                    Process.Start(fileDetails.propFileFPath.ToString());
+                                    Process.Start(fileDetails.propFileFPath);
                                 }
                             }
                             else
@@ -109,7 +109,7 @@ namespace BellaZa
                                 }
                                 else
                                 {
-                                    Process.Start(fileDetails.propFileFPath.ToString());
+                                    Process.Start(fileDetails.propFileFPath);
                                 }
                             }
                             else
@@ -140,7 +140,7 @@ namespace BellaZa
                                     }
                                     else
                                     {
-                                        Process.Start(fileDetails.propFileFPath.ToString());
+                                        Process.Start(fileDetails.propFileFPath);
                                     }
                                 }
                                 else
@@ -211,7 +211,7 @@ namespace BellaZa
                                     }
                                     else
                                     {
-                                        Process.Start(fileDetails.propFileFPath.ToString());
+                                        Process.Start(fileDetails.propFileFPath);
                                     }
                                 }
                                 else
@@ -242,7 +242,7 @@ namespace BellaZa
                                         }
                                         else
                                         {
-                                            Process.Start(fileDetails.propFileFPath.ToString());
+                                            Process.Start(fileDetails.propFileFPath);
                                         }
                                     }
                                     else
@@ -276,7 +276,7 @@ namespace BellaZa
                                         }
                                         else
                                         {
-                                            Process.Start(fileDetails.propFileFPath.ToString());
+                                            Process.Start(fileDetails.propFileFPath);
                                         }
                                     }
                                     else
@@ -311,7 +311,7 @@ namespace BellaZa
                                             }
                                             else
                                             {
-                                                Process.Start(fileDetails.propFileFPath.ToString());
+                                                Process.Start(fileDetails.propFileFPath);
                                             }
                                         }
                                         else
@@ -345,7 +345,7 @@ namespace BellaZa
                     {
                         this.UpdateViews(fileDetails);
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
 
                     }
@@ -402,10 +402,10 @@ namespace BellaZa
 
                     textWritter.WriteElementString("VIEW", Convert.ToString(FPC.propFilePView));
                     textWritter.WriteElementString("Accessible", Convert.ToString(FPC.PropCBACCESS));
-                    textWritter.WriteElementString("AccessibleOn", Convert.ToString(FPC.PropCBACCESSDATE));
-                    textWritter.WriteElementString("LastAccessed", Convert.ToString(FPC.propFileLADate));
+                    textWritter.WriteElementString("AccessibleOn", FPC.PropCBACCESSDATE);
+                    textWritter.WriteElementString("LastAccessed", FPC.propFileLADate);
                     textWritter.WriteElementString("Expiration", Convert.ToString(FPC.propFilePExp));
-                    textWritter.WriteElementString("ExpireDate", Convert.ToString(FPC.propFilePExpDate));
+                    textWritter.WriteElementString("ExpireDate", FPC.propFilePExpDate);
                     textWritter.WriteElementString("blnNViews", Convert.ToString(FPC.PropSetNViews));
                     textWritter.WriteElementString("NViews", FPC.propFilePNViews);
                     textWritter.WriteElementString("MViews", FPC.propFilePMViews);
@@ -492,7 +492,7 @@ namespace BellaZa
                     Cursor.Current = Cursors.Arrow;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -503,7 +503,6 @@ namespace BellaZa
         {
             try
             {
-                object missing = System.Reflection.Missing.Value;
                 this.xlApp.Application.CommandBars["Worksheet Menu Bar"].Enabled = true;
                 this.xlApp.Application.CommandBars["Standard"].Enabled = true;
                 this.xlApp.Application.CommandBars["Formatting"].Enabled = true;
@@ -558,7 +557,7 @@ namespace BellaZa
 
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -570,7 +569,6 @@ namespace BellaZa
             try
             {
 
-                object missing = System.Reflection.Missing.Value;
 
                 if (Doc != null)
                 {
@@ -620,7 +618,7 @@ namespace BellaZa
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -634,7 +632,7 @@ namespace BellaZa
                 this.xlApp.ActiveWorkbook.Application.CommandBars["Formatting"].Enabled = false;
                 this.xlApp.ActiveWorkbook.Application.CommandBars["Cell"].Enabled = false;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }

@@ -26,7 +26,6 @@ namespace BellaZa
             // and appends a fresh image.
             System.Collections.Specialized.ListDictionary idl = new System.Collections.Specialized.ListDictionary();
             ListViewItem itmFiles;
-            String strFileName = e.Data.GetData(DataFormats.Text).ToString();
             if (File.Exists(ShellOperations.GetFilePath(treeView1.SelectedNode)))
             {
                 # region "if the file  has already FPM extension"
@@ -70,7 +69,6 @@ namespace BellaZa
                             { 
                                 int iCount = 0;
                                 bool blExists = false;
-                                iCount = 0;
                                 for (iCount = 0; iCount < listViewFilter1.Items.Count; iCount++)
                                 {
                                      // A duplicate means the same base name and the same text in
@@ -88,7 +86,7 @@ namespace BellaZa
                                     // 1). The six columns after the rights string start as "-" and
                                     // the last as "NO".
                                     itmFiles.SubItems.Add(GetExtension());
-                                    itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                    itmFiles.SubItems.Add(GetSize());
                                     itmFiles.SubItems.Add("0%");
                                     itmFiles.SubItems.Add(GetCreated());
                                     itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
@@ -130,7 +128,7 @@ namespace BellaZa
                             {
                                 listViewFilter1.Items.Add(itmFiles);
                                 itmFiles.SubItems.Add(GetExtension());
-                                itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                itmFiles.SubItems.Add(GetSize());
                                 itmFiles.SubItems.Add("0%");
                                 itmFiles.SubItems.Add(GetCreated());
                                 itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
@@ -195,7 +193,6 @@ namespace BellaZa
                         {
                             int iCount = 0;
                             bool blExists = false;
-                            iCount = 0;
                             for (iCount = 0; iCount < listViewFilter1.Items.Count; iCount++)
                             {
                                 if (listViewFilter1.Items[iCount].Text == clnName && listViewFilter1.Items[iCount].SubItems[1].Text == GetExtension())
@@ -206,7 +203,7 @@ namespace BellaZa
                             if (blExists == false)
                             {
                                 itmFiles.SubItems.Add(GetExtension());
-                                itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                                itmFiles.SubItems.Add(GetSize());
                                 itmFiles.SubItems.Add("0%");
                                 itmFiles.SubItems.Add(GetCreated());
                                 itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
@@ -310,7 +307,7 @@ namespace BellaZa
                             blsavedlg = false;
                             listViewFilter1.Items.Add(itmFiles);
                             itmFiles.SubItems.Add(GetExtension());
-                            itmFiles.SubItems.Add(Convert.ToString(GetSize()));
+                            itmFiles.SubItems.Add(GetSize());
                             itmFiles.SubItems.Add("0%");
                             itmFiles.SubItems.Add(GetCreated());
                             itmFiles.SubItems.Add("VIEW,SAVE,PRINT");
@@ -491,11 +488,11 @@ namespace BellaZa
                     // then propFileExt. Names of 20 or fewer are shown whole.
                     if (FPC.propFileName.Length > 20)
                     {
-                        frmMain.frmFIconInstance.Permlbl.Text = "File::" + FPC.propFileName.Substring(0,15).ToString() + "..." + FPC.propFileExt.ToString();
+                        frmMain.frmFIconInstance.Permlbl.Text = "File::" + FPC.propFileName.Substring(0,15) + "..." + FPC.propFileExt;
                     }
                     else
                     {
-                        frmMain.frmFIconInstance.Permlbl.Text = "File::" + FPC.propFileName.ToString();
+                        frmMain.frmFIconInstance.Permlbl.Text = "File::" + FPC.propFileName;
                     }
                     string PermissionTooltip = string.Empty;
                     // Each line is added only when its flag is set. The save flag alone produces

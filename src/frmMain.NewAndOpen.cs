@@ -459,18 +459,14 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                int intind = (int)Ind;
                                 toolStripLabel5.Image = bm;
                                 // DoEvents lets the busy image paint before the extraction blocks
                                 // the UI thread.
                                 Application.DoEvents();
                                 string sfn = string.Empty;
                                 string sfe = string.Empty;
-                                sfn = this.listViewFilter1.Items[intind].Text;
-                                sfe = this.listViewFilter1.Items[intind].SubItems[1].Text;
-                                string allsname = string.Empty;
-                                string objscttlname = string.Empty;
-                                objscttlname = allsname + sfn + sfe;
+                                sfn = this.listViewFilter1.Items[Ind].Text;
+                                sfe = this.listViewFilter1.Items[Ind].SubItems[1].Text;
                                 Cursor.Current = Cursors.WaitCursor;
 
                                 // The cut is at the last hyphen, so a name that itself has hyphens
@@ -479,7 +475,6 @@ namespace BellaZa
                                 // title with no hyphen makes Substring(0, -1) throw, and the catch
                                 // below reports it.
                                 FileInfo objinfo = new FileInfo(this.Text.Substring(0, this.Text.LastIndexOf("-")));// the current file which is opening
-                                int ext = objinfo.Name.LastIndexOf(".");
 
                                 // The table key is the Name column text followed directly by the
                                 // Type column text, with nothing between them. The same
@@ -566,20 +561,15 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                int intind = (int)Ind;
                                 toolStripLabel5.Image = bm;
                                 Application.DoEvents();
                                 string sfn = string.Empty;
                                 string sfe = string.Empty;
-                                sfn = this.listViewFilter1.Items[intind].Text;
-                                sfe = this.listViewFilter1.Items[intind].SubItems[1].Text;
-                                string allsname = string.Empty;
-                                string objscttlname = string.Empty;
-                                objscttlname = allsname + sfn + sfe;
+                                sfn = this.listViewFilter1.Items[Ind].Text;
+                                sfe = this.listViewFilter1.Items[Ind].SubItems[1].Text;
                                 Cursor.Current = Cursors.WaitCursor;
 
                                 FileInfo objinfo = new FileInfo(this.Text.Substring(0, this.Text.LastIndexOf("-")));// the current file which is opening
-                                int ext = objinfo.Name.LastIndexOf(".");
 
                                 if (ht.ContainsKey(sfn + sfe))
                                 {
@@ -651,16 +641,12 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                int intind = (int)Ind;
                                 toolStripLabel5.Image = bm;
                                 Application.DoEvents();
                                 string sfn = string.Empty;
                                 string sfe = string.Empty;
-                                sfn = this.listViewFilter1.Items[intind].Text;
-                                sfe = this.listViewFilter1.Items[intind].SubItems[1].Text;
-                                string allsname = string.Empty;
-                                string objscttlname = string.Empty;
-                                objscttlname = allsname + sfn + sfe;
+                                sfn = this.listViewFilter1.Items[Ind].Text;
+                                sfe = this.listViewFilter1.Items[Ind].SubItems[1].Text;
                                 Cursor.Current = Cursors.WaitCursor;
 
                                 // When both flags are set, the package path wins over the
@@ -675,7 +661,6 @@ namespace BellaZa
                                 }
 
                                 FileInfo objinfo = new FileInfo(this.Text.Substring(0, this.Text.LastIndexOf("-")));// the current file which is opening
-                                int ext = objinfo.Name.LastIndexOf(".");
 
                                 if (ht.ContainsKey(sfn + sfe))
                                 {
