@@ -3,13 +3,13 @@ using System.Windows.Forms;
 
 namespace BellaZa
 {
-    /// <summary>Asks whether a listed file is replaced by another of the same name; blntemp is the answer.</summary>
+    /// <summary>Asks whether a listed file is replaced by another of the same name; blnReplace is the answer.</summary>
     public class ConfirmWindow : Form
     {
         public string PropFileExisting { get; set; }
         public string PropFileReplace { get; set; }
         public string PropFileExistingSize { get; set; }
-        public bool blntemp;
+        public bool blnReplace;
         private Label lblMessage = new Label();
         private Button btnYes = new Button();
         private Button btnNo = new Button();
@@ -25,7 +25,7 @@ namespace BellaZa
             btnYes.Text = "Yes";
             btnYes.SetBounds(250, 112, 75, 25);
             btnYes.DialogResult = DialogResult.Yes;
-            btnYes.Click += delegate { blntemp = true; };
+            btnYes.Click += delegate { blnReplace = true; };
             btnNo.Text = "No";
             btnNo.SetBounds(333, 112, 75, 25);
             btnNo.DialogResult = DialogResult.No;

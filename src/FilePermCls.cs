@@ -23,7 +23,7 @@ namespace BellaZa
         public string PropPtxtviewhours { get; set; } = string.Empty;
         public string PropPtxtviewminuts { get; set; } = string.Empty;
         /// <summary>Seconds of viewing used so far.</summary>
-        public string PropPtxtexpiredhours { get; set; } = string.Empty;
+        public string PropViewedSeconds { get; set; } = string.Empty;
 
         public bool propFilePView { get; set; }
         public bool propFilePSave { get; set; }

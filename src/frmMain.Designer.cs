@@ -28,7 +28,7 @@ namespace BellaZa
             this.openFileDialog1.Title = "Add Files";
 
             // menu
-            this.tsmiNew = new ToolStripMenuItem("&New...", null, this.toolStripMenuItem35_Click);
+            this.tsmiNew = new ToolStripMenuItem("&New...", null, this.tsmiNew_Click);
             this.tsmiAdd = new ToolStripMenuItem("&Add Files...", null, this.tsbAdd_Click);
             this.tsmiSave = new ToolStripMenuItem("&Save", null, this.tsbSave_Click);
             this.tsmiSaveAs = new ToolStripMenuItem("Save &As...");

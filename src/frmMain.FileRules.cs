@@ -49,11 +49,11 @@ namespace BellaZa
                         }
                         else
                         {
-                            if (fileDetails.PropPtxtexpiredhours == string.Empty)
+                            if (fileDetails.PropViewedSeconds == string.Empty)
                             {
-                                fileDetails.PropPtxtexpiredhours = "00";
+                                fileDetails.PropViewedSeconds = "00";
                             }
-                            if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropPtxtexpiredhours))
+                            if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropViewedSeconds))
                             {
                                 if (fileDetails.propFileName.Substring(fileDetails.propFileName.LastIndexOf('.')).ToUpper() == ".DOC")
                                 {
@@ -114,11 +114,11 @@ namespace BellaZa
                             }
                             else
                             {
-                                if (fileDetails.PropPtxtexpiredhours == string.Empty)
+                                if (fileDetails.PropViewedSeconds == string.Empty)
                                 {
-                                    fileDetails.PropPtxtexpiredhours = "00";
+                                    fileDetails.PropViewedSeconds = "00";
                                 }
-                                if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropPtxtexpiredhours))
+                                if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropViewedSeconds))
                                 {
                                     if (fileDetails.propFileName.Substring(fileDetails.propFileName.LastIndexOf('.')).ToUpper() == ".DOC")
                                     {
@@ -216,11 +216,11 @@ namespace BellaZa
                                 }
                                 else
                                 {
-                                    if (fileDetails.PropPtxtexpiredhours == string.Empty)
+                                    if (fileDetails.PropViewedSeconds == string.Empty)
                                     {
-                                        fileDetails.PropPtxtexpiredhours = "00";
+                                        fileDetails.PropViewedSeconds = "00";
                                     }
-                                    if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropPtxtexpiredhours))
+                                    if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropViewedSeconds))
                                     {
                                         if (fileDetails.propFileName.Substring(fileDetails.propFileName.LastIndexOf('.')).ToUpper() == ".DOC")
                                         {
@@ -281,15 +281,15 @@ namespace BellaZa
                                     }
                                     else
                                     {
-                                        if (fileDetails.PropPtxtexpiredhours == string.Empty)
+                                        if (fileDetails.PropViewedSeconds == string.Empty)
                                         {
-                                            fileDetails.PropPtxtexpiredhours = "00";
+                                            fileDetails.PropViewedSeconds = "00";
                                         }
                                         if (fileDetails.PropPtxtviewhours == string.Empty)
                                         {
                                             fileDetails.PropPtxtviewhours = "00";
                                         }
-                                        if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropPtxtexpiredhours))
+                                        if (((int.Parse(fileDetails.PropPtxtviewhours) * 60) * 60) + (int.Parse(fileDetails.PropPtxtviewminuts) * 60) > int.Parse(fileDetails.PropViewedSeconds))
                                         {
                                             if (fileDetails.propFileName.Substring(fileDetails.propFileName.LastIndexOf('.')).ToUpper() == ".DOC")
                                             {
@@ -412,7 +412,7 @@ namespace BellaZa
                     textWritter.WriteElementString("blnhours", Convert.ToString(FPC.PropCBSetHours));
                     textWritter.WriteElementString("Nhours", FPC.PropPtxtviewhours);
                     textWritter.WriteElementString("Nminutes", FPC.PropPtxtviewminuts);
-                    textWritter.WriteElementString("ExpiredTime", FPC.PropPtxtexpiredhours);
+                    textWritter.WriteElementString("ExpiredTime", FPC.PropViewedSeconds);
                     textWritter.WriteElementString("SAVE", Convert.ToString(FPC.propFilePSave));
                     textWritter.WriteElementString("PRINT", Convert.ToString(FPC.propFilePPrint));
                     textWritter.WriteElementString("Password", Convert.ToString(FPC.propFilePPwd));
@@ -434,7 +434,7 @@ namespace BellaZa
 
             string[] xmlfile = { saveby };
             Cursor.Current = Cursors.WaitCursor;
-            this.CurrentFile = ZipUtils.UpdateZipFile(CurrentFile, IsEntryUnexisted, xmlfile);
+            this.CurrentFile = ZipUtils.UpdateZipFile(CurrentFile, IsEntryListed, xmlfile);
             CryptoHelp.EncryptFile(tfname, sfname, string.Empty);
             Cursor.Current = Cursors.Arrow;
 
@@ -454,13 +454,13 @@ namespace BellaZa
                     prc[0].Kill();
                     this.timer2.Stop();
                     this.timer2.Enabled = false;
-                    if (this.objFD.PropPtxtexpiredhours == string.Empty)
+                    if (this.objFD.PropViewedSeconds == string.Empty)
                     {
-                        objFD.PropPtxtexpiredhours = t.ToString();
+                        objFD.PropViewedSeconds = secondsOpen.ToString();
                     }
                     else
                     {
-                        objFD.PropPtxtexpiredhours = Convert.ToString(int.Parse(objFD.PropPtxtexpiredhours) + t);
+                        objFD.PropViewedSeconds = Convert.ToString(int.Parse(objFD.PropViewedSeconds) + secondsOpen);
                     }
                     this.UpdateViews(objFD);
                     this.PntScrn.RemoveHook(true);
@@ -519,13 +519,13 @@ namespace BellaZa
                     this.timer2.Stop();
                     this.timer2.Enabled = false;
 
-                    if (objFD.PropPtxtexpiredhours == string.Empty)
+                    if (objFD.PropViewedSeconds == string.Empty)
                     {
-                        objFD.PropPtxtexpiredhours = t.ToString();
+                        objFD.PropViewedSeconds = secondsOpen.ToString();
                     }
                     else
                     {
-                        objFD.PropPtxtexpiredhours = Convert.ToString(int.Parse(objFD.PropPtxtexpiredhours) + t);
+                        objFD.PropViewedSeconds = Convert.ToString(int.Parse(objFD.PropViewedSeconds) + secondsOpen);
                     }
 
                     this.UpdateViews(objFD);
@@ -583,13 +583,13 @@ namespace BellaZa
 
 
 
-                    if (objFD.PropPtxtexpiredhours == string.Empty)
+                    if (objFD.PropViewedSeconds == string.Empty)
                     {
-                        objFD.PropPtxtexpiredhours = t.ToString();
+                        objFD.PropViewedSeconds = secondsOpen.ToString();
                     }
                     else
                     {
-                        objFD.PropPtxtexpiredhours = Convert.ToString(int.Parse(objFD.PropPtxtexpiredhours) + t);
+                        objFD.PropViewedSeconds = Convert.ToString(int.Parse(objFD.PropViewedSeconds) + secondsOpen);
                     }
 
                     this.UpdateViews(objFD);
@@ -642,10 +642,10 @@ namespace BellaZa
         {
             try
             {
-                if (((int.Parse(objFD.PropPtxtviewhours) * 60) * 60) + (int.Parse(objFD.PropPtxtviewminuts) * 60) > int.Parse(objFD.PropPtxtexpiredhours))
+                if (((int.Parse(objFD.PropPtxtviewhours) * 60) * 60) + (int.Parse(objFD.PropPtxtviewminuts) * 60) > int.Parse(objFD.PropViewedSeconds))
                 {
-                    t++;
-                    objFD.PropPtxtexpiredhours = t.ToString();
+                    secondsOpen++;
+                    objFD.PropViewedSeconds = secondsOpen.ToString();
                 }
                 else
                 {
@@ -653,7 +653,7 @@ namespace BellaZa
 
                     if (msgFlg == true)
                     {
-                        t = 0;
+                        secondsOpen = 0;
                         msgFlg = false;
                         MessageBox.Show("Viewable Time Elapsed,Document Will Close now", "CyviRex Permission Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }

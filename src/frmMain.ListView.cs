@@ -247,9 +247,9 @@ namespace BellaZa
                                 cwfm.PropFileReplace = fi.FullName;
                                 cwfm.PropFileExistingSize = FPCExisting.propFileSize;
                                 cwfm.ShowDialog();
-                                // blntemp reports the replace choice in the confirm window.
+                                // blnReplace reports the replace choice in the confirm window.
                                 // Without it, the existing row is kept and nothing is added.
-                                if (cwfm.blntemp)
+                                if (cwfm.blnReplace)
                                 {
                                     // Replace removes the old row of that name and extension and
                                     // the old ht record, then builds the row from the dropped file
@@ -579,7 +579,7 @@ namespace BellaZa
             }
         }
 
-        private void toolStripMenuItem35_Click(object sender, EventArgs e)
+        private void tsmiNew_Click(object sender, EventArgs e)
         {
             // This menu item shares the New button's handler.
             tsbNew_Click(sender, e);

@@ -29,8 +29,8 @@ namespace BellaZa
         string Editpasswd;
         string tfname;
         string tempfilename;
-        Bitmap bm;
-        Bitmap bm3;
+        Bitmap bmBusy;
+        Bitmap bmIdle;
 
         DataTable dataTable;
         bool blnPackageClick;
@@ -459,7 +459,7 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                toolStripLabel5.Image = bm;
+                                toolStripLabel5.Image = bmBusy;
                                 // DoEvents lets the busy image paint before the extraction blocks
                                 // the UI thread.
                                 Application.DoEvents();
@@ -532,7 +532,7 @@ namespace BellaZa
                                 // The wait cursor and busy image are restored here, and after an
                                 // exception by the catch below, which also shows the message.
                                 Cursor.Current = Cursors.Arrow;
-                                toolStripLabel5.Image = bm3;
+                                toolStripLabel5.Image = bmIdle;
                                 Application.DoEvents();
                             }
                         }
@@ -547,7 +547,7 @@ namespace BellaZa
                     // Any failure while opening an entry, including title parsing and extraction,
                     // ends up here as a message box.
                     Cursor.Current = Cursors.Arrow;
-                    toolStripLabel5.Image = bm3;
+                    toolStripLabel5.Image = bmIdle;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -561,7 +561,7 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                toolStripLabel5.Image = bm;
+                                toolStripLabel5.Image = bmBusy;
                                 Application.DoEvents();
                                 string sfn = string.Empty;
                                 string sfe = string.Empty;
@@ -613,7 +613,7 @@ namespace BellaZa
                                     }
                                 }
                                 Cursor.Current = Cursors.Arrow;
-                                toolStripLabel5.Image = bm3;
+                                toolStripLabel5.Image = bmIdle;
                                 Application.DoEvents();
                             }
                         }
@@ -627,7 +627,7 @@ namespace BellaZa
                 catch (Exception ex)
                 {
                     Cursor.Current = Cursors.Arrow;
-                    toolStripLabel5.Image = bm3;
+                    toolStripLabel5.Image = bmIdle;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -641,7 +641,7 @@ namespace BellaZa
                         {
                             foreach (int Ind in listViewFilter1.SelectedIndices)
                             {
-                                toolStripLabel5.Image = bm;
+                                toolStripLabel5.Image = bmBusy;
                                 Application.DoEvents();
                                 string sfn = string.Empty;
                                 string sfe = string.Empty;
@@ -708,7 +708,7 @@ namespace BellaZa
                                     }
                                 }
                                 Cursor.Current = Cursors.Arrow;
-                                toolStripLabel5.Image = bm3;
+                                toolStripLabel5.Image = bmIdle;
                                 Application.DoEvents();
                             }
 
@@ -723,7 +723,7 @@ namespace BellaZa
                 catch (Exception ex)
                 {
                     Cursor.Current = Cursors.Arrow;
-                    toolStripLabel5.Image = bm3;
+                    toolStripLabel5.Image = bmIdle;
                     MessageBox.Show(ex.Message, "CyviRex Permission Manager - Message ", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }

@@ -310,7 +310,7 @@ namespace BellaZa
         string fsize;
         FilePermCls FPC = new FilePermCls();
         // Seconds the open document has been viewed, counted by timer2.
-        int t;
+        int secondsOpen;
         // Set when a document opens, so the end of its viewable time is announced once.
         bool msgFlg;
         KeyboardHook PntScrn;
@@ -321,9 +321,9 @@ namespace BellaZa
             custNewFileDlg = new CustCtrlNewFileDlg();
             frmFIconInstance = new frmFloatIcon();
             // blank busy and idle images of toolStripLabel5
-            bm = new Bitmap(16, 16);
-            bm3 = new Bitmap(16, 16);
-            toolStripLabel5.Image = bm3;
+            bmBusy = new Bitmap(16, 16);
+            bmIdle = new Bitmap(16, 16);
+            toolStripLabel5.Image = bmIdle;
             // the header's sort images: 0 descending, 1 ascending (blank placeholders)
             imageList1.Images.Add(new Bitmap(16, 16));
             imageList1.Images.Add(new Bitmap(16, 16));
@@ -360,7 +360,7 @@ namespace BellaZa
                     cwfm.PropFileReplace = fi.FullName;
                     cwfm.PropFileExistingSize = FPCExisting.propFileSize;
                     cwfm.ShowDialog();
-                    if (!cwfm.blntemp)
+                    if (!cwfm.blnReplace)
                     {
                         continue;
                     }
@@ -415,7 +415,7 @@ namespace BellaZa
                     files.Add(file.propFileFPath);
                 }
             }
-            CurrentFile = ZipUtils.UpdateZipFile(CurrentFile, IsEntryUnexisted, (string[])files.ToArray(typeof(string)));
+            CurrentFile = ZipUtils.UpdateZipFile(CurrentFile, IsEntryListed, (string[])files.ToArray(typeof(string)));
             UpdateViews(objFD);
             tSMIPassword.Enabled = true;
             TreeViewLoad();
@@ -500,7 +500,7 @@ namespace BellaZa
                 file.PropCBSetHours = bool.Parse(node["blnhours"].InnerText);
                 file.PropPtxtviewhours = node["Nhours"].InnerText;
                 file.PropPtxtviewminuts = node["Nminutes"].InnerText;
-                file.PropPtxtexpiredhours = node["ExpiredTime"].InnerText;
+                file.PropViewedSeconds = node["ExpiredTime"].InnerText;
                 file.propFilePSave = bool.Parse(node["SAVE"].InnerText);
                 file.propFilePPrint = bool.Parse(node["PRINT"].InnerText);
                 file.propFilePPwd = bool.Parse(node["Password"].InnerText);
@@ -729,7 +729,7 @@ namespace BellaZa
         }
 
         // An entry of a file still listed; the rules XML and removed files are not kept.
-        private bool IsEntryUnexisted(ZipEntry entry)
+        private bool IsEntryListed(ZipEntry entry)
         {
             return ht.ContainsKey(entry.getName());
         }

@@ -179,7 +179,7 @@ namespace Tests
             }
             using (MainWindow w = new MainWindow(package))
             {
-                Assert.Equal("60", ((FilePermCls)MainWindow.Records["timed.doc"]).PropPtxtexpiredhours);
+                Assert.Equal("60", ((FilePermCls)MainWindow.Records["timed.doc"]).PropViewedSeconds);
                 w.Select(0);
                 Open(w);
                 Assert.Equal(new[] { "Viewable Time Elapsed" }, w.Messages);
